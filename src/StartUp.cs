@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class StartUp : MonoBehaviour
+{
+
+    // Use this for initialization
+    void Start()
+    {
+        // The key is set before the id is read; the id is only logged.
+        AppsFlyer.setAppsFlyerKey("YOUR_APPSFLYER_DEV_KEY_HERE");
+        print("AppsFlyerId = " + AppsFlyer.getAppsFlyerId());
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}
