@@ -1,4 +1,5 @@
 using UnityEngine;
+using Spine.Unity;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -851,7 +852,7 @@ public class Player : MonoBehaviour
         {
             if (coll.name.Contains("Venom"))
             {
-                if (bonus == Bonus.none)
+                if (bonus == Bonus.venom)
                 {
                     countBonus++;
                 }

@@ -45,20 +45,21 @@ public class Quest
     }
 
     /// <summary>
-    /// Writes 1 under the same key that Complete and FillAmount read.
+    /// Marks the quest claimed under its own key, apart from the count that Complete and
+    /// FillAmount read.
     /// </summary>
     public void Claim()
     {
-        var key = GetKey();
+        var key = GetKey() + "claim";
         PlayerPrefs.SetInt(key, 1);
     }
 
     /// <summary>
-    /// True only while nothing is saved under GetKey.
+    /// True until the quest is claimed.
     /// </summary>
     public bool Bonus()
     {
-        var key = GetKey();
+        var key = GetKey() + "claim";
 
         return !PlayerPrefs.HasKey(key);
     }

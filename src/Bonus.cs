@@ -1,0 +1,1 @@
+public enum Bonus { none, venom, goblin, electro }

@@ -1,0 +1,1 @@
+public enum Coins { left, right, lefttoright, righttoleft }

@@ -1,0 +1,1 @@
+public enum PosCoin { none, left, right }

@@ -1,0 +1,46 @@
+// Stand-in for the Google Mobile Ads SDK (not its code): a banner and an interstitial that load at
+// once and print when they show.
+using System;
+
+namespace GoogleMobileAds.Api
+{
+    public enum AdPosition { Top }
+
+    public class AdSize { public static readonly AdSize SmartBanner = new AdSize(); }
+
+    public class AdRequest
+    {
+        public class Builder { public AdRequest Build() => new AdRequest(); }
+    }
+
+    public class BannerView
+    {
+        EventHandler<EventArgs> loaded;
+        public bool isLoaded, isShown = true;
+        public BannerView(string adUnitId, AdSize size, AdPosition position) { }
+        /// <summary>Raised once loaded, also for a handler added after the load.</summary>
+        public event EventHandler<EventArgs> AdLoaded
+        {
+            add { loaded += value; if (isLoaded) value(this, EventArgs.Empty); }
+            remove { loaded -= value; }
+        }
+        public void LoadAd(AdRequest request) { isLoaded = true; loaded?.Invoke(this, EventArgs.Empty); }
+        public void Show() { isShown = true; Console.WriteLine("[ad] banner shown"); }
+        public void Hide() => isShown = false;
+    }
+
+    public class InterstitialAd
+    {
+        public static int shown;
+        bool isLoaded;
+        public InterstitialAd(string adUnitId) { }
+        public void LoadAd(AdRequest request) => isLoaded = true;
+        public void Show()
+        {
+            if (!isLoaded) return;
+            isLoaded = false;
+            shown++;
+            Console.WriteLine("[ad] interstitial shown");
+        }
+    }
+}
