@@ -69,8 +69,9 @@ public class UIStart : MonoBehaviour
 
         hero = Character.spider;
 
-        // Only a positive value from CheckNewDay triggers the daily bonus.
-        int day = Data.CheckNewDay();
+        // Only a positive value from CheckNewDay triggers the daily bonus, once the warm-up has
+        // ended, so the panel opens on the menu that stays.
+        int day = LoadingController.emuGameplayEnd ? Data.CheckNewDay() : 0;
         if (day > 0)
         {
             dailyBonus.Daily(day);
