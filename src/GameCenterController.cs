@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 
@@ -47,9 +48,18 @@ public class GameCenterController : MonoBehaviour
         });
     }
 
-    /// <summary>Posts the best score, then hands the local user's rank to the open results.</summary>
+    /// <summary>
+    /// Posts the best score on the next frame, once the results have saved it, then hands the
+    /// local user's rank to the open results.
+    /// </summary>
     public void DoPostScore()
     {
+        StartCoroutine(PostScore());
+    }
+
+    IEnumerator PostScore()
+    {
+        yield return null;
         Social.ReportScore(Data.GetValue("highscore"), "highscore", posted =>
             Social.LoadScores("highscore", scores =>
             {

@@ -322,6 +322,9 @@ public class GameOver : MonoBehaviour
             if (scoreSmooth > (score + bonus))
             {
                 scoreSmooth = (score + bonus);
+                txtScore.text = scoreSmooth.ToString("N0");
+                if (bonus > 0)
+                    txtBonus.text = bonus.ToString("N0");
                 if (SoundManager.instance.scoreup.isPlaying)
                 {
                     SoundManager.instance.scoreup.Stop();

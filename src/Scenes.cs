@@ -406,6 +406,7 @@ public static class Scenes
         Gamecontroller gc = controller.AddComponent<Gamecontroller>();
         gc.canvas = canvas;
         gc.mission = mission.GetComponent<Mission>();
+        gc.itemChallenges = "";
         gc.Distance_Obj = distance;
         foreach (FieldInfo field in typeof(Gamecontroller).GetFields())
         {

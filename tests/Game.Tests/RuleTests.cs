@@ -142,4 +142,27 @@ public class RuleTests : Fresh
         Assert.Equal(35, gc.RandomSeek("songoku35"));
         Assert.Equal(0, gc.RandomSeek("santa20"));
     }
+
+    [Fact]
+    public void EnemyPicksFollowTheLevelGates()
+    {
+        var gc = Script<Gamecontroller>();
+        gc.enemy = new GameObject[22];
+        var pick = typeof(Gamecontroller).GetMethod("RandomEnemy", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+        HashSet<int> Picks(int level)
+        {
+            Gamecontroller.level = level;
+            return Enumerable.Range(0, 600).Select(_ => (int)pick.Invoke(gc, null)).ToHashSet();
+        }
+        int[] never = { 8, 9, 12, 13 };
+        var first = Picks(1);
+        Assert.Empty(first.Intersect(never.Concat(new[] { 2, 3, 14, 15, 16, 17, 18, 19, 20, 21 })));
+        var fourth = Picks(4);
+        Assert.Superset(new HashSet<int> { 2, 3, 14, 15, 16, 17 }, fourth);
+        Assert.Empty(fourth.Intersect(never.Concat(new[] { 18, 19, 20, 21 })));
+        Assert.Contains(20, Picks(7));
+        var tenth = Picks(10);
+        Assert.Contains(18, tenth);
+        Assert.Empty(tenth.Intersect(never));
+    }
 }
