@@ -1,5 +1,5 @@
-// Stand-in for the Google Mobile Ads SDK (not its code): a banner and an interstitial that load at
-// once and print when they show.
+// Stand-in for the Google Mobile Ads SDK (not its code): a banner and an interstitial that load
+// (the banner on the next frame) and print when they show.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -24,7 +24,8 @@ namespace GoogleMobileAds.Api
             add { loaded += value; if (isLoaded) value(this, EventArgs.Empty); }
             remove { loaded -= value; }
         }
-        public void LoadAd(AdRequest request) { isLoaded = true; loaded?.Invoke(this, EventArgs.Empty); }
+        /// <summary>The ad arrives on the next frame, as the SDK answers later.</summary>
+        public void LoadAd(AdRequest request) => UnityEngine.Host.nextFrame.Add(() => { isLoaded = true; loaded?.Invoke(this, EventArgs.Empty); });
         public void Show() { isShown = true; Console.WriteLine("[ad] banner shown"); }
         public void Hide() => isShown = false;
     }
@@ -32,7 +33,7 @@ namespace GoogleMobileAds.Api
     public class InterstitialAd
     {
         public static int shown;
-        bool isLoaded;
+        public bool isLoaded;
         public InterstitialAd(string adUnitId) { }
         public void LoadAd(AdRequest request) => isLoaded = true;
         public void Show()

@@ -5,37 +5,6 @@ using Xunit;
 
 public class RunTests : Fresh
 {
-    static Player player => Player.instance;
-    static Gamecontroller gc => Gamecontroller.instance;
-
-    /// <summary>From the menu's play button to the hero running on the left wall.</summary>
-    static void StartRun(bool spawns = false)
-    {
-        PlayerPrefs.SetInt("tutorial", 1);
-        Launch();
-        Click("Play");
-        Click("CloseDaily");
-        Click("StartBtn2");
-        Host.Wait(2);
-        if (!spawns) gc.EndGame();
-    }
-
-    /// <summary>An instance of a prefab, or of one of its parts, where the hero is now.</summary>
-    static GameObject AtHero(GameObject prefab)
-    {
-        var copy = (GameObject)Object.Instantiate(prefab, player.transform.position, Quaternion.identity);
-        copy.name = prefab.name;
-        return copy;
-    }
-
-    static void Jump() { Host.Tap(); Host.Step(); }
-
-    static void WaitFor(System.Func<bool> condition, float seconds)
-    {
-        for (float t = 0; t < seconds && !condition(); t += Host.frameTime) Host.Step();
-        Assert.True(condition());
-    }
-
     [Fact]
     public void RunClimbsJumpsSpawnsAndLevelsUp()
     {
@@ -212,20 +181,6 @@ public class RunTests : Fresh
         Click("EndGame");
         Assert.False(Active("PanelRevive"));
         Assert.True(Active("PanelGameOver"));
-    }
-
-    static void DieWith(float distance, float score, int coin)
-    {
-        player.health = 1;
-        gc.distance = distance;
-        Host.Step();
-        AtHero(gc.enemy[4]);
-        Host.Step();
-        gc.distance = distance;
-        gc.score = score;
-        gc.coin = coin;
-        WaitFor(() => Active("PanelRevive"), 5);
-        Click("EndGame");
     }
 
     [Fact]
