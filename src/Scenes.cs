@@ -152,17 +152,15 @@ public static class Scenes
         heroAnimation.AnimationName = "Idle";
         ChangeSkinPlayer skin = player.AddComponent<ChangeSkinPlayer>();
         skin.trail = Add<TrailRenderer>("Trail", player.transform);
-        for (int i = 1; i <= 3; i++)
-            Add<ParticleSystem>("Particles" + i);
 
         GameObject canvas = Obj("Canvas");
         UIStart ui = canvas.AddComponent<UIStart>();
         ui.player = player;
         ui.trailrender = skin.trail.gameObject;
         ui.Analyze_obj = Object.FindObjectOfType<GoogleAnalyticsV4>();
-        ui.par1 = GameObject.Find("Particles1");
-        ui.par2 = GameObject.Find("Particles2");
-        ui.par3 = GameObject.Find("Particles3");
+        ui.par1 = Add<ParticleSystem>("Particles1").gameObject;
+        ui.par2 = Add<ParticleSystem>("Particles2").gameObject;
+        ui.par3 = Add<ParticleSystem>("Particles3").gameObject;
         ui.effcoin = Effect("EffCoin", prefabs);
         ui.effcoin.AddComponent<Text>();
 
