@@ -187,6 +187,7 @@ public class CharacterInfo : MonoBehaviour {
 		}else if (h.level == 0) {
 			transform.GetChild(3).GetChild(2).GetComponent<Text>().text = "Unlock";
 			transform.GetChild(3).GetChild(1).GetComponent<Text>().text = h.GetPriceUpgrade().ToString();
+			transform.GetChild(3).GetChild(0).gameObject.SetActive(true);
 
 		} else {
 			transform.GetChild(3).GetChild(1).GetComponent<Text>().text = h.GetPriceUpgrade().ToString();

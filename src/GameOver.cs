@@ -109,7 +109,8 @@ public class GameOver : MonoBehaviour
         {
             Data.AddNewValue("metQuest", (int) Gamecontroller.instance.distance);
         }
-        // Shows base coins and the level bonus apart: 250 coins at level 10 reads "250 +25".
+        // Shows base coins and the level bonus apart: 250 coins at level 10 reads "250 +25", and
+        // both are added to the balance.
         txtCoin.text = Gamecontroller.instance.coin.ToString("N0") + " +" +
                        (Gamecontroller.instance.coin*Player.hero.BonusCoin()).ToString("N0");
         txtDistance.text = Gamecontroller.instance.distance.ToString("N0") + " M";
@@ -117,7 +118,7 @@ public class GameOver : MonoBehaviour
         // 1.2, giving 1000 plus 200.
         score = Gamecontroller.instance.score/Player.hero.Score();
         bonus = Gamecontroller.instance.score - score;
-        Data.AddValue("coin", Gamecontroller.instance.coin);
+        Data.AddValue("coin", Gamecontroller.instance.coin + Mathf.RoundToInt(Gamecontroller.instance.coin*Player.hero.BonusCoin()));
         hero.sprite = ListSkeletonData.instance.spriteHero;
         txtPercent.text = mission.PercenMission().ToString("P0");
         // Challenge rewards apply only while the total "countmet" is under 50000 and less than
@@ -319,7 +320,7 @@ public class GameOver : MonoBehaviour
             // The target overshoots by a tenth of the base so the easing does not crawl at the
             // end. The clamp stops it on the total, e.g. it aims at 1300 and stops at 1200.
             scoreSmooth = Mathf.Lerp(scoreSmooth, score + bonus + score/10, Time.deltaTime);
-            if (scoreSmooth > (score + bonus))
+            if (scoreSmooth >= (score + bonus))
             {
                 scoreSmooth = (score + bonus);
                 txtScore.text = scoreSmooth.ToString("N0");

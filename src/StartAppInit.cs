@@ -54,6 +54,8 @@ public class StartAppInit : MonoBehaviour
         }
         else
         {
+            bannerView.Destroy();
+            interstitial.Destroy();
             Destroy(this.gameObject);
         }
     }
@@ -72,6 +74,10 @@ public class StartAppInit : MonoBehaviour
 
     void LoadInterAds()
     {
+        if (interstitial != null)
+        {
+            interstitial.Destroy();
+        }
         interstitial = new InterstitialAd(MY_INTERSTISIALS_AD_UNIT_ID);
 
         AdRequest request = new AdRequest.Builder().Build();

@@ -28,6 +28,7 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request) => UnityEngine.Host.nextFrame.Add(() => { isLoaded = true; loaded?.Invoke(this, EventArgs.Empty); });
         public void Show() { isShown = true; Console.WriteLine("[ad] banner shown"); }
         public void Hide() => isShown = false;
+        public void Destroy() => isLoaded = isShown = false;
     }
 
     public class InterstitialAd
@@ -36,6 +37,7 @@ namespace GoogleMobileAds.Api
         public bool isLoaded;
         public InterstitialAd(string adUnitId) { }
         public void LoadAd(AdRequest request) => isLoaded = true;
+        public void Destroy() => isLoaded = false;
         public void Show()
         {
             if (!isLoaded) return;

@@ -196,7 +196,7 @@ public class RunTests : Fresh
         DieWith(1500, 1200, 250);
         Assert.Equal("250 +25", Text("PanelGameOver/Coin"));
         Assert.Equal("1,500 M", Text("PanelGameOver/Distance"));
-        Assert.Equal(250, Data.GetValue("coin") - 100);
+        Assert.Equal(275, Data.GetValue("coin") - 100);
         Assert.Equal(1200, Data.GetValue("highscore"));
         Assert.Equal(1500, Data.GetValue("met"));
         Assert.Equal(1200, Data.GetValue("scoreQuest"));
