@@ -30,8 +30,8 @@ public class Challenge : MonoBehaviour {
 			if(tc>ts){
 				if(met<50000){
 					// For example, met=12,500 shows 25% and a fill of 0.25.
-					txtPercent.text=((float)met/50000f).ToString("P0");
-					imgProgress.fillAmount=(float)((float)met/50000f);
+					txtPercent.text=(met/50000f).ToString("P0");
+					imgProgress.fillAmount=met/50000f;
 					txtProgress.text=met.ToString("N0")+"/50,000";
 					txtTimeLeft.text="Time left: "+ExtensionMethods.Tostring(43200-tc+ts);
 					txtChallenge.text="Jump 50,000m";

@@ -122,7 +122,7 @@ public class CharacterInfo : MonoBehaviour {
 	
 		// The info root is looked up here rather than in Start. Update and OnDisable use it, so it
 		// is only valid after the first LoadCharacter.
-		info = transform.GetChild(4).transform;
+		info = transform.GetChild(4);
 		hero = h;
 		// This sets the shared Player.hero and saves the key to PlayerPrefs. Selecting a hero here
 		// therefore changes which hero is used outside this screen.

@@ -229,7 +229,7 @@ public class Gamecontroller : MonoBehaviour {
 			// one.
 			if (!isCompleMission && mission.PercenMission () == 1 && !Distance_Obj.activeSelf) {
 				isCompleMission = true;
-				Distance_Obj.transform.transform.GetChild (0).GetComponent<Text> ().text = "Mission Compelete.";
+				Distance_Obj.transform.GetChild (0).GetComponent<Text> ().text = "Mission Compelete.";
 				Distance_Obj.SetActive (true);
 			}
 			distance += Time.deltaTime * Player.hero.TimeSpeed ();
@@ -244,7 +244,7 @@ public class Gamecontroller : MonoBehaviour {
 				isShow.Add (false);
 				i++;
 				int dis = (int)distance;
-				Distance_Obj.transform.transform.GetChild (0).GetComponent<Text> ().text = dis + " m";
+				Distance_Obj.transform.GetChild (0).GetComponent<Text> ().text = dis + " m";
 				Distance_Obj.SetActive (true);
 			}
 			// Fires once: the saved count plus this run's distance must exceed 50000.
@@ -366,7 +366,7 @@ public class Gamecontroller : MonoBehaviour {
 			if (level < 6)
 				newEnemy = Instantiate (enemy [n], new Vector3 (UnityEngine.Random.Range (-1.5f, 1.5f), MainCamera.posCamera.y + 7), Quaternion.identity) as GameObject;
 			else
-				newEnemy = Instantiate (enemy [n], new Vector3 (UnityEngine.Random.Range (-2.2f, 2.2f), MainCamera.posCamera.y + 7), Quaternion.identity) as GameObject;;
+				newEnemy = Instantiate (enemy [n], new Vector3 (UnityEngine.Random.Range (-2.2f, 2.2f), MainCamera.posCamera.y + 7), Quaternion.identity) as GameObject;
 			newEnemy.transform.parent = transform;
 		}else
 		if (n == 8 || n == 9 || n == 12 || n == 13) {
@@ -851,8 +851,8 @@ public class Gamecontroller : MonoBehaviour {
 						}
 		// Destroy is deferred to the end of the frame, so the reference is still valid for the
 		// Remove that follows.
-		Destroy (obj.gameObject);
-		listEnemy.Remove (obj.gameObject);
+		Destroy (obj);
+		listEnemy.Remove (obj);
 	}
 
 	public void DestroyAll(){

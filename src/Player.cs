@@ -314,7 +314,7 @@ public class Player : MonoBehaviour
             }
             yield return null;
         }
-        animation.state.TimeScale = 1.5f; ;
+        animation.state.TimeScale = 1.5f;
         yield return new WaitForSeconds(2);
         time -= 2;
         Vector3 newPoint = new Vector3(-transform.localPosition.x, 1, 10);
@@ -325,7 +325,7 @@ public class Player : MonoBehaviour
         {
             SoundManager.instance.bonusVenom.PlayClip();
             transform.localScale = new Vector3(-transform.localScale.x, transform.localScale.y);
-            animation.state.TimeScale = 0.4f; ;
+            animation.state.TimeScale = 0.4f;
             animation.state.SetAnimation(1, "Jump", false);
             newPoint = new Vector3(-transform.localPosition.x, 1, 10);
             // Rise to y = 1 on the mirrored side with ease-out, then drop straight back to h at

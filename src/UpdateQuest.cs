@@ -212,7 +212,7 @@ public class Quest
     public float FillAmount()
     {
         int value = Count();
-        return (float)value / (float)amount;
+        return (float)value / amount;
     }
 
     /// <summary>
