@@ -133,7 +133,7 @@ public class GameOver : MonoBehaviour
                 // A piece counts as owned when this key exists, which SkinHero.CheckItem tests;
                 // the stored value is not read.
                 PlayerPrefs.SetInt(Gamecontroller.instance.itemChallenges, 1);
-                int id = Gamecontroller.instance.RandomSeek(Gamecontroller.instance.itemChallenges);
+                int id = Gamecontroller.instance.ItemIndex(Gamecontroller.instance.itemChallenges);
                 Data.AddValue("countmet", (int)Gamecontroller.instance.distance);
                 // Child 2 is the panel's image and child 4 its text, so reordering the panel's
                 // children breaks this.

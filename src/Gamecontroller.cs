@@ -93,7 +93,7 @@ public class Gamecontroller : MonoBehaviour {
 	/// Maps the 36 challenge names (three prefixes, suffixes 20-25 and 30-35) to 0..35. Any unknown
 	/// name gives 0, the same as "spider20".
 	/// </summary>
-	public int RandomSeek(string s){
+	public int ItemIndex(string s){
 		switch (s) {
 		case "spider20":
 			return 0;
@@ -180,7 +180,7 @@ public class Gamecontroller : MonoBehaviour {
 		// An empty result leaves itemChallenges unchanged.
 		if (s == string.Empty)
 			return;
-		int n = RandomSeek (s);
+		int n = ItemIndex (s);
 		itemChallenges = s;
 	}
 
@@ -406,7 +406,7 @@ public class Gamecontroller : MonoBehaviour {
 			}
 			newEnemy.transform.parent = transform;
 			float r = GameSetting.ratioCoin;
-			float heightCoinMutilety = 5;
+			float heightCoin = 5;
 			switch (n) {
 			case 4:
 			case 5:
@@ -418,17 +418,17 @@ public class Gamecontroller : MonoBehaviour {
 				// Coins for 6/7 go on the side where the previous coin row ended, read from ow1.
 				if (ow1 == PosCoin.left) {
 					if (UnityEngine.Random.Range (0, 1f) < r) {
-						CreateCoin (Coins.left, 5 + 2f);
+						CreateCoin (Coins.left, heightCoin + 2f);
 					}
 					if (UnityEngine.Random.Range (0, 1f) < r) {
-						CreateCoin (Coins.left, 5 + 4.5f);
+						CreateCoin (Coins.left, heightCoin + 4.5f);
 					}
 				} else {
 					if (UnityEngine.Random.Range (0, 1f) < r) {
-						CreateCoin (Coins.right, 5 + 2f);
+						CreateCoin (Coins.right, heightCoin + 2f);
 					}
 					if (UnityEngine.Random.Range (0, 1f) < r) {
-						CreateCoin (Coins.right, 5 + 4.5f);
+						CreateCoin (Coins.right, heightCoin + 4.5f);
 					}
 				}
 				break;
@@ -465,7 +465,7 @@ public class Gamecontroller : MonoBehaviour {
 								newI.transform.parent = transform;
 							}
 						}else
-						CreateCoin (Coins.right,5+ 2f);
+						CreateCoin (Coins.right, heightCoin + 2f);
 					}
 				} else {
 					if (UnityEngine.Random.Range (0, 1f) < r) {
@@ -496,7 +496,7 @@ public class Gamecontroller : MonoBehaviour {
 								newI.transform.parent = transform;
 							}
 						}else
-						CreateCoin (Coins.left,5+ 2f);
+						CreateCoin (Coins.left, heightCoin + 2f);
 					}
 				}
 
@@ -504,11 +504,11 @@ public class Gamecontroller : MonoBehaviour {
 				// above.
 				if (n % 2 == 0) {
 					if (UnityEngine.Random.Range (0, 1f) < r) {
-						CreateCoin (Coins.righttoleft,5+ 4.5f);
+						CreateCoin (Coins.righttoleft, heightCoin + 4.5f);
 					}
 				}  else {
 					if (UnityEngine.Random.Range (0, 1f) < r) {
-						CreateCoin (Coins.lefttoright, 5+4.5f);
+						CreateCoin (Coins.lefttoright, heightCoin + 4.5f);
 					}
 				}
 				break;
@@ -729,8 +729,8 @@ public class Gamecontroller : MonoBehaviour {
 			GoogleAnalyticsV4.instance.LogEvent ("Level", "Level", "Day "+Data.GetValue("countDay"), level);
 			// Seconds between spawns. At speed 6 that is 0.8 s, and a 40 s stage gives 50 spawns.
 			float rateEnemy = 4.8f /speed ;
-			int countEmely = (int) (GameSetting.timePerStage / rateEnemy);
-			for (int i = 0; i < countEmely;) {
+			int countEnemy = (int) (GameSetting.timePerStage / rateEnemy);
+			for (int i = 0; i < countEnemy;) {
 				// The counter advances only after the pause ends, so time spent dead or waiting
 				// does not use up a stage's spawns.
 				while (waitting) {

@@ -313,9 +313,9 @@ public class SkinHero
     public int GetPrice()
     {
         // Costs 20 per missing piece: two collected costs 80, and a default skin reads as 120.
-        int krcl = 6 - ItemCollect();
-        krcl *= 20;
-        return krcl;
+        int price = 6 - ItemCollect();
+        price *= 20;
+        return price;
     }
 
     public bool CheckItem(int id)

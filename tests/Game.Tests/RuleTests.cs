@@ -136,11 +136,11 @@ public class RuleTests : Fresh
     public void ChallengeNamesMapToSpriteIndexes()
     {
         var gc = Script<Gamecontroller>();
-        Assert.Equal(0, gc.RandomSeek("spider20"));
-        Assert.Equal(11, gc.RandomSeek("spider35"));
-        Assert.Equal(19, gc.RandomSeek("luffy31"));
-        Assert.Equal(35, gc.RandomSeek("songoku35"));
-        Assert.Equal(0, gc.RandomSeek("santa20"));
+        Assert.Equal(0, gc.ItemIndex("spider20"));
+        Assert.Equal(11, gc.ItemIndex("spider35"));
+        Assert.Equal(19, gc.ItemIndex("luffy31"));
+        Assert.Equal(35, gc.ItemIndex("songoku35"));
+        Assert.Equal(0, gc.ItemIndex("santa20"));
     }
 
     [Fact]
