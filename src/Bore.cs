@@ -5,9 +5,7 @@ public class Bore : MonoBehaviour {
 	bool isstart;
 	// Use this for initialization
 	void Start () {
-		int n=(Gamecontroller.level-1)/3;
-		if(n>3)
-			n%=4;
+	
 	}
 	
 	void Update () {

@@ -74,7 +74,7 @@ public class Gamecontroller : MonoBehaviour {
 		}
 		if (LoadingController.emuGameplayEnd == false) {
 			for (int i = 0; i < enemy.Length; i++) {
-				GameObject newItem = Instantiate (enemy [i]) as GameObject;
+				Instantiate (enemy [i]);
 			}
 			Camera.main.GetComponent<AudioListener> ().enabled = false;
 		}
@@ -180,7 +180,6 @@ public class Gamecontroller : MonoBehaviour {
 		// An empty result leaves itemChallenges unchanged.
 		if (s == string.Empty)
 			return;
-		int n = ItemIndex (s);
 		itemChallenges = s;
 	}
 
@@ -255,7 +254,7 @@ public class Gamecontroller : MonoBehaviour {
 				
 			if (gif==false && distance > countGif) {
 				gif = true;
-				GameObject newObject = Instantiate (item, MainCamera.posCamera + 7 * Vector3.up, Quaternion.identity) as GameObject;
+				Instantiate (item, MainCamera.posCamera + 7 * Vector3.up, Quaternion.identity);
 
 			}
 			// At multiplier 1 this is 5 points per unit of distance climbed.

@@ -742,7 +742,6 @@ public class Player : MonoBehaviour
             playerPos = PlayerPos.isLeft;
         }
         Vector3 scaleX = transform.localScale;
-        Vector3 scale = transform.localScale;
         GetComponent<SkeletonGhost>().enabled = true;
         Time.timeScale = 2;
         // Dividing by the global timeScale of 2 keeps the run animation at its normal visible
