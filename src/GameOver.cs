@@ -343,17 +343,15 @@ public class GameOver : MonoBehaviour
                 {
                     txtBonus.text = (scoreSmooth - score).ToString("N0");
                     txtScore.text = scoreSmooth.ToString("N0");
+                    if (scoreSmooth > highscore)
                     {
-                        if (scoreSmooth > highscore)
+                        // Checking both the sound and the badge plays the new-best sound only
+                        // once.
+                        if (!SoundManager.instance.newscore.isPlaying && !newscore.activeSelf)
                         {
-                            // Checking both the sound and the badge plays the new-best sound only
-                            // once.
-                            if (!SoundManager.instance.newscore.isPlaying && !newscore.activeSelf)
-                            {
-                                ExtensionMethods.PlayClip(SoundManager.instance.newscore);
-                            }
-                            newscore.SetActive(true);
+                            ExtensionMethods.PlayClip(SoundManager.instance.newscore);
                         }
+                        newscore.SetActive(true);
                     }
                 }
                 else
